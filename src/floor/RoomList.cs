@@ -1,0 +1,13 @@
+using block;
+using floor;
+using UnityEngine;
+
+namespace floor
+{
+    public static class RoomList
+    {
+        static RoomList()
+        {
+        }
+    }
+}

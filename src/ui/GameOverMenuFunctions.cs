@@ -1,0 +1,51 @@
+using core;
+using extensions;
+using floor;
+using player;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ui
+{
+    public class GameOverMenuFunctions : MonoBehaviour
+    {
+        private bool isFading = false;
+
+        public void Start()
+        {
+            StartCoroutine(FloorEndCoroutines.FadeOut());
+        }
+
+        /// <summary>
+        /// isFading makes further presses do nothing once the first one has started the switch to
+        /// the menu.
+        /// </summary>
+        public void OnButtonPress_ToMenu(GameObject caller)
+        {
+            if (!isFading)
+            {
+                ButtonFunctions.OnButtonPress_ToMenu();
+
+                StartCoroutine(ButtonFunctions.FadeOutAndDestroyCanvas(GetComponentInChildren<CanvasGroup>(), caller));
+                StopCoroutine(FloorEndCoroutines.FadeOut());
+                StartCoroutine(FloorEndCoroutines.FadeIn());
+
+                isFading = true;
+            }
+        }
+
+        public void OnNameEnterForHighScore(InputField inputField)
+        {
+            SaveManager.RegisterHighScore(inputField.text, Game.OverallScore);
+            // The field is hidden so only one score is entered.
+            inputField.gameObject.SetActive(false);
+        }
+
+        public void OnDestroy()
+        {
+            // The floor fade is reset at once when this menu is destroyed, even if a fade was
+            // running.
+            FloorEndCoroutines.FadeInInstant();
+        }
+    }
+}
