@@ -26,7 +26,7 @@ public class PlayerInputGetter : MonoBehaviour
     {
         InputReceiver.InputState newInputState = Game.GetInputReceiver().GetInputState();
         
-        if ((newInputState == InputReceiver.InputState.Held && _isInputCurrentlyHeld == false)
+        if ((newInputState == InputReceiver.InputState.Hit && _isInputCurrentlyHeld == false)
                 || 
             (newInputState == InputReceiver.InputState.JustReleased && _isInputCurrentlyHeld == true))
         {
