@@ -126,7 +126,8 @@ namespace UnityEngine
         internal static Type FindType(string name)
         {
             if (!name.Contains('.')) return typeof(Object).Assembly.GetType("UnityEngine." + name) ?? typeof(Object).Assembly.GetType("UnityEngine.UI." + name);
-            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            return Type.GetType(name + ", Assembly-CSharp")
+                ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
                 ?? throw new TypeLoadException("No type " + name);
         }
 
