@@ -220,6 +220,16 @@ namespace example
             }
             GameObject player = GameObject.FindGameObjectWithTag("Player");
             Console.WriteLine("player " + (player == null ? "none" : player.transform.position + " velocity " + player.rigidbody2D.velocity));
+            var state = player == null ? null : player.GetComponentInChildren<core.AnimatorState>();
+            if (state != null)
+            {
+                Animator animator = state.animator;
+                Console.WriteLine("animator State " + animator.GetInteger("State") + (animator.enabled ? " enabled" : " frozen"));
+            }
+            foreach (GameObject effect in Engine.LiveObjects().Where(g => g.GetComponent<global::player.IAnimatePlayerDeath>() != null))
+                Console.WriteLine("death " + effect.name + " " + effect.transform.GetChild(0).position);
+            GameObject[] stars = GameObject.FindGameObjectsWithTag("Star");
+            if (stars.Length > 0) Console.WriteLine("stars " + string.Join(" ", stars.Select(g => g.transform.position)));
             var guide = UnityEngine.Object.FindObjectOfType<global::player.PlayerInputGetterNoDelay>();
             if (guide != null) Console.WriteLine("guide " + guide.transform.position);
             Console.WriteLine("camera " + GameObject.FindGameObjectWithTag("MainCamera").transform.position);

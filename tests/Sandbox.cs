@@ -25,6 +25,15 @@ namespace tests
             return copy;
         }
 
+        /// <summary>A copy whose only room for the difficulty letters is the given room text.</summary>
+        public static string WithRoom(string room)
+        {
+            string copy = NewCopy();
+            foreach (string file in Directory.GetFiles(Path.Combine(copy, "Assets/Rooms"), "a*.txt")) File.Delete(file);
+            File.WriteAllText(Path.Combine(copy, "Assets/Rooms/abcefgijk_test.txt"), room.Replace("; ", "\n"));
+            return copy;
+        }
+
         /// <summary>Types the commands into the example and gives back the screens it printed.</summary>
         public static List<string> Play(string commands, string mode = "", string copy = null)
         {
