@@ -35,7 +35,7 @@ namespace tests
         }
 
         /// <summary>Types the commands into the example and gives back the screens it printed.</summary>
-        public static List<string> Play(string commands, string mode = "", string copy = null)
+        public static List<string> Play(string commands, string mode = "", string copy = null, bool consoleClean = true)
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll") + " " + mode)
             {
@@ -49,7 +49,7 @@ namespace tests
                 process.StandardInput.Close();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                Xunit.Assert.DoesNotContain("Exception:", output);
+                if (consoleClean) Xunit.Assert.DoesNotContain("Exception:", output);
                 return output.Split("== time ").Skip(1).ToList();
             }
         }

@@ -88,7 +88,11 @@ namespace UnityEngine
                     string path = tokens[0];
                     int slash = path.LastIndexOf('/');
                     current = new GameObject(path.Substring(slash + 1), false);
-                    if (slash >= 0) current.transform.parent = objects[path.Substring(0, slash)].transform;
+                    if (slash >= 0)
+                    {
+                        current.transform.parentTransform = objects[path.Substring(0, slash)].transform;
+                        current.transform.parentTransform.children.Add(current.transform);
+                    }
                     objects[path] = current;
                     root = root ?? current;
                     foreach (string token in tokens.Skip(1))
