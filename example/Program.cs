@@ -22,8 +22,9 @@ namespace example
             Physics2D.IgnoreLayerCollision(c_guideLayer, c_playerLayer);
             Physics2D.IgnoreLayerCollision(c_guideLayer, c_starLayer);
 
-            GameObject rig = BuildCameraRig();
-            if (args.Length > 0 && args[0] == "editor") BuildEditorScene(rig);
+            bool editor = args.Length > 0 && args[0] == "editor";
+            GameObject rig = BuildCameraRig(editor);
+            if (editor) BuildEditorScene(rig);
             else BuildMainScene();
 
             Engine.Step();
@@ -46,13 +47,15 @@ namespace example
             Engine.Quit();
         }
 
-        static GameObject BuildCameraRig()
+        /// <summary>The room editor's rig has no background spawner: nothing there sets up the layers.</summary>
+        static GameObject BuildCameraRig(bool editor)
         {
             var rig = new GameObject("CameraRig") { tag = "MainCamera" };
             rig.AddComponent<Rigidbody>();
             var controller = rig.AddComponent<player.CameraController>();
             controller.camera = Child(rig, "Camera").AddComponent<Camera>();
             Child(rig, "Light").AddComponent<Light>();
+            if (editor) return rig;
             GameObject spawner = Child(rig, "BackgroundSpawner");
             spawner.transform.localPosition = new Vector3(30, 0, 30);
             spawner.AddComponent<floor.BackgroundSpawner>();
@@ -96,6 +99,7 @@ namespace example
             var cursor = cursorObject.AddComponent<editor.Cursor>();
             cursor.mainCamera = rig.GetComponentInChildren<Camera>();
             cursor.mainCameraObject = rig;
+            cursor.shouldClampToGrid = true;
             cursor.currentTypeOutputText = Child(cursorObject, "Type").AddComponent<GUIText>();
             cursor.currentDifficultyOutputText = Child(cursorObject, "Difficulty").AddComponent<GUIText>();
             cursor.entranceOutputText = Child(cursorObject, "Entrance").AddComponent<GUIText>();
@@ -233,6 +237,11 @@ namespace example
             var guide = UnityEngine.Object.FindObjectOfType<global::player.PlayerInputGetterNoDelay>();
             if (guide != null) Console.WriteLine("guide " + guide.transform.position);
             Console.WriteLine("camera " + GameObject.FindGameObjectWithTag("MainCamera").transform.position);
+            GameObject cursor = GameObject.Find("Cursor"), blocks = GameObject.Find("Blocks");
+            if (cursor != null) Console.WriteLine("cursor " + cursor.transform.position);
+            if (blocks != null)
+                foreach (Transform block in blocks.GetComponentsInChildren<Transform>().Skip(1))
+                    Console.WriteLine("block " + block.tag + " " + block.position + " scale " + block.localScale);
             Console.WriteLine("light " + UnityEngine.Object.FindObjectOfType<Light>().intensity.ToString("0.00"));
             Console.WriteLine("rooms " + string.Join(" ", GameObject.FindGameObjectsWithTag("Room")
                 .Select(r => r.name + "@" + r.transform.position.x.ToString("0"))));
