@@ -26,7 +26,7 @@ namespace UnityEngine
     /// <summary>An 800x600 screen showing 40x30 units around the camera.</summary>
     public class Camera : Behaviour
     {
-        public const float c_ScreenWidth = 800, c_ScreenHeight = 600, c_ViewWidth = 40, c_ViewHeight = 30;
+        const float c_ScreenWidth = 800, c_ScreenHeight = 600, c_ViewWidth = 40, c_ViewHeight = 30;
 
         public Vector3 WorldToViewportPoint(Vector3 world)
         {
@@ -76,7 +76,7 @@ namespace UnityEngine
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = clip != null; }
         public void Pause() { playing = false; }
-        public void Stop() { playing = false; time = 0; }
+        void Stop() { playing = false; time = 0; }
 
         internal void Tick(float dt)
         {

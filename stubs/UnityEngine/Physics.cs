@@ -49,7 +49,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
     }
 
     public static class Physics
@@ -59,7 +58,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static readonly Vector2 gravity = new Vector2(0, -9.81f);
         const float c_eps = 1e-3f;
         static readonly bool[,] s_ignored = new bool[32, 32];
         static HashSet<(BoxCollider2D, BoxCollider2D)> s_contacts = new HashSet<(BoxCollider2D, BoxCollider2D)>();
@@ -180,7 +179,7 @@ namespace UnityEngine
 
         static void Notify(BoxCollider2D self, BoxCollider2D other, string method, bool collision)
         {
-            object arg = collision ? new Collision2D { gameObject = other.gameObject, collider = other } : (object)other;
+            object arg = collision ? new Collision2D { gameObject = other.gameObject } : (object)other;
             foreach (MonoBehaviour mb in self.gameObject.components.OfType<MonoBehaviour>().ToList())
                 if (!self.gameObject.destroyed && self.gameObject.activeInHierarchy && mb.enabled)
                     Engine.Send(mb, method, arg);
