@@ -138,26 +138,29 @@ namespace UnityEngine
             if (own != null && own.enabled && !own.isTrigger)
             {
                 own.GetBox(out float minX, out float maxX, out float minY, out float maxY);
-                foreach (BoxCollider2D s in colliders)
+                var solids = colliders.Where(c => c.gameObject != body.gameObject && !c.isTrigger && Meets(own, c)).ToList();
+                foreach (BoxCollider2D s in solids)
                 {
-                    if (s.gameObject == body.gameObject || s.isTrigger || !Meets(own, s)) continue;
                     s.GetBox(out float sMinX, out float sMaxX, out float sMinY, out float sMaxY);
-                    if (Math.Min(maxY, sMaxY) - Math.Max(minY, sMinY) <= c_eps) continue;
-                    if (dx > 0 && sMinX >= maxX - c_eps && sMinX < maxX + dx) { dx = Math.Max(0, sMinX - maxX); v.x = 0; }
-                    if (dx < 0 && sMaxX <= minX + c_eps && sMaxX > minX + dx) { dx = Math.Min(0, sMaxX - minX); v.x = 0; }
+                    if (Math.Min(maxY, sMaxY) - Math.Max(minY, sMinY) > c_eps) dx = Limit(dx, minX, maxX, sMinX, sMaxX, ref v.x);
                 }
                 minX += dx; maxX += dx;
-                foreach (BoxCollider2D s in colliders)
+                foreach (BoxCollider2D s in solids)
                 {
-                    if (s.gameObject == body.gameObject || s.isTrigger || !Meets(own, s)) continue;
                     s.GetBox(out float sMinX, out float sMaxX, out float sMinY, out float sMaxY);
-                    if (Math.Min(maxX, sMaxX) - Math.Max(minX, sMinX) <= c_eps) continue;
-                    if (dy > 0 && sMinY >= maxY - c_eps && sMinY < maxY + dy) { dy = Math.Max(0, sMinY - maxY); v.y = 0; }
-                    if (dy < 0 && sMaxY <= minY + c_eps && sMaxY > minY + dy) { dy = Math.Min(0, sMaxY - minY); v.y = 0; }
+                    if (Math.Min(maxX, sMaxX) - Math.Max(minX, sMinX) > c_eps) dy = Limit(dy, minY, maxY, sMinY, sMaxY, ref v.y);
                 }
             }
             body.velocity = v;
             body.transform.position += new Vector3(dx, dy, 0);
+        }
+
+        /// <summary>How far a box from min to max may move by d on one axis before it meets a solid from sMin to sMax.</summary>
+        static float Limit(float d, float min, float max, float sMin, float sMax, ref float velocity)
+        {
+            if (d > 0 && sMin >= max - c_eps && sMin < max + d) { velocity = 0; return Math.Max(0, sMin - max); }
+            if (d < 0 && sMax <= min + c_eps && sMax > min + d) { velocity = 0; return Math.Min(0, sMax - min); }
+            return d;
         }
 
         /// <summary>Exits, then enters, to both sides; a pair whose collider is gone is dropped silently.</summary>
