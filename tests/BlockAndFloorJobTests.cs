@@ -78,7 +78,7 @@ namespace tests
             Assert.Matches("^-000[1-9]", Line(s[1], "text ScoreFloorLost(Clone):"));
             Assert.Equal("-1", Line(s[1], "text LifeLost(Clone):"));
             Assert.NotNull(Line(s[1], "death DeathExplode(Clone)"));
-            Assert.Contains(s[1].Split('\n'), l => l.StartsWith("audio Sfx#") && l.Contains("sfxCrash playing"));
+            Assert.True(Plays(s[1], "Sfx", "sfxCrash"));
             Assert.True(float.Parse(Line(s[2], "audio Music#0:").Split("pitch ")[1]) < 0.6);
             Assert.Equal("none", Line(s[2], "player"));
             Assert.True(Position(s[3], "player")[0] < 70);
@@ -88,12 +88,12 @@ namespace tests
 
             s = Play(c_play + "frames 600", copy: WithRoom("!200_Low_Low; 5,-1.5,0_10,2,1_0,0,0,1_Normal; 20,-1.5,0_20,2,1_0,0,0,1_Water"));
             Assert.NotNull(Line(s[1], "death DeathWaterParticles(Clone)"));
-            Assert.Contains(s[1].Split('\n'), l => l.StartsWith("audio Sfx#") && l.Contains("sfxSink playing"));
+            Assert.True(Plays(s[1], "Sfx", "sfxSink"));
             Assert.Equal("x 9", Line(s[1], "text Lives:"));
 
             s = Play(c_play + "frames 680", copy: WithRoom("!200_Low_Low; 5,-1.5,0_10,2,1_0,0,0,1_Normal"));
             Assert.NotNull(Line(s[1], "death DeathParticles(Clone)"));
-            Assert.Contains(s[1].Split('\n'), l => l.StartsWith("audio Sfx#") && l.Contains("sfxFall playing"));
+            Assert.True(Plays(s[1], "Sfx", "sfxFall"));
             Assert.Equal("x 9", Line(s[1], "text Lives:"));
         }
 
@@ -108,7 +108,7 @@ namespace tests
             List<string> s = PlayIn("", "frames 1880; frames 40; frames 1; frames 20; frames 50");
 
             Assert.Equal("none", Line(s[1], "player"));
-            Assert.Contains(s[1].Split('\n'), l => l.StartsWith("audio Sfx#") && l.Contains("jingleFloorEnd playing"));
+            Assert.True(Plays(s[1], "Sfx", "jingleFloorEnd"));
             int total = Score(s[1], "Floor");
             Assert.True(Score(s[2], "Overall") > 0 && Score(s[2], "Floor") > 0);
             Assert.Equal(total, Score(s[2], "Overall") + Score(s[2], "Floor"));
@@ -129,7 +129,7 @@ namespace tests
             List<string> s = PlayIn("", "frames 9820; frames 30; frames 20; frames 80; frames 40");
 
             Assert.EndsWith("velocity (0.00, 0.00)", Line(s[1], "player"));
-            Assert.Contains(s[1].Split('\n'), l => l.StartsWith("audio Sfx#") && l.Contains("jingleGenerator playing"));
+            Assert.True(Plays(s[1], "Sfx", "jingleGenerator"));
             Assert.Contains("_endGenerator.txt@280", Line(s[1], "rooms"));
             Assert.Equal("+5000", Line(s[2], "text ScoreStar(Clone):"));
             Assert.Equal(5000, Score(s[3], "Floor") - Score(s[1], "Floor"));

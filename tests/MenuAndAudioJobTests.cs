@@ -13,11 +13,6 @@ namespace tests
         // The runner crashes into the wall of each room, so the tenth life goes after about 71 s.
         const string c_crashRoom = "!200_Low_Low; 100,-1.5,0_200,2,1_0,0,0,1_Normal; 20,2,0_2,6,1_0,0,0,1_Normal";
 
-        static bool Plays(string screen, string source, string clip)
-        {
-            return screen.Split('\n').Any(l => l.StartsWith("audio " + source) && l.Contains(clip + " playing"));
-        }
-
         [Fact]
         public void GameOver_SavesTheScore_TakesAHighScoreName_AndReturnsToTheMenu()
         {

@@ -60,6 +60,12 @@ namespace tests
             return screen.Split('\n').Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length).Trim()).FirstOrDefault();
         }
 
+        /// <summary>Whether one of the screen's audio sources whose name starts so plays the clip.</summary>
+        public static bool Plays(string screen, string source, string clip)
+        {
+            return screen.Split('\n').Any(l => l.StartsWith("audio " + source) && l.Contains(clip + " playing"));
+        }
+
         /// <summary>The numbers of a "(x, y, z)" line.</summary>
         public static float[] Position(string screen, string prefix)
         {
