@@ -93,16 +93,21 @@ namespace UnityEngine
 
             var contacts = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             var triggers = new HashSet<(BoxCollider2D, BoxCollider2D)>();
-            var index = new Dictionary<BoxCollider2D, int>();
-            for (int i = 0; i < colliders.Count; i++) index[colliders[i]] = i;
-            foreach (BoxCollider2D a in colliders.Where(c => Body(c) != null))
-                foreach (BoxCollider2D b in colliders)
+            // Each collider's box and whether it has a body are read once a step, not once a pair.
+            bool[] hasBody = colliders.Select(c => Body(c) != null).ToArray();
+            var boxes = new (float minX, float maxX, float minY, float maxY)[colliders.Count];
+            for (int i = 0; i < colliders.Count; i++)
+                colliders[i].GetBox(out boxes[i].minX, out boxes[i].maxX, out boxes[i].minY, out boxes[i].maxY);
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                if (!hasBody[i]) continue;
+                BoxCollider2D a = colliders[i];
+                for (int j = 0; j < colliders.Count; j++)
                 {
-                    if (b.gameObject == a.gameObject || (Body(b) != null && index[b] < index[a]) || !Meets(a, b)) continue;
-                    a.GetBox(out float aMinX, out float aMaxX, out float aMinY, out float aMaxY);
-                    b.GetBox(out float bMinX, out float bMaxX, out float bMinY, out float bMaxY);
-                    float ox = Math.Min(aMaxX, bMaxX) - Math.Max(aMinX, bMinX);
-                    float oy = Math.Min(aMaxY, bMaxY) - Math.Max(aMinY, bMinY);
+                    BoxCollider2D b = colliders[j];
+                    if (b.gameObject == a.gameObject || (hasBody[j] && j < i) || !Meets(a, b)) continue;
+                    float ox = Math.Min(boxes[i].maxX, boxes[j].maxX) - Math.Max(boxes[i].minX, boxes[j].minX);
+                    float oy = Math.Min(boxes[i].maxY, boxes[j].maxY) - Math.Max(boxes[i].minY, boxes[j].minY);
                     if (a.isTrigger || b.isTrigger)
                     {
                         if (ox > c_eps && oy > c_eps) triggers.Add((a, b));
@@ -112,6 +117,7 @@ namespace UnityEngine
                         contacts.Add((a, b));
                     }
                 }
+            }
 
             Dispatch(s_contacts, contacts, colliders, "OnCollisionExit2D", "OnCollisionEnter2D", true);
             Dispatch(s_triggers, triggers, colliders, "OnTriggerExit2D", "OnTriggerEnter2D", false);
