@@ -42,6 +42,12 @@ namespace tests
             s = Play(c_play + "frames 3600", copy: WithRoom(c_crashRoom));
             Assert.Equal("Game Over", Line(s[1], "text Title:"));
             Assert.Null(Line(s[1], "text TxtHighScore:"));
+
+            // A table with no rows yet takes any score.
+            copy = WithRoom(c_crashRoom);
+            File.WriteAllText(Path.Combine(copy, "Assets/Rooms/save.txt.xml"), "<root><save globalScore=\"0\"/><highscore/></root>");
+            s = Play(c_play + "frames 3600", copy: copy);
+            Assert.Equal("New high score! Your name:", Line(s[1], "text TxtHighScore:"));
         }
 
         [Fact]

@@ -190,11 +190,14 @@ namespace core
 #endregion HighScores
 		
 		/// <summary>
-		/// Compares only against the last stored row. With an empty table LastChild is null and
-		/// this throws. A short table that still has room is not treated as accepting any score.
+		/// A table that still has room takes any score; a full one compares against its last row.
 		/// </summary>
 		public static bool IsScoreAHighScore(double score)
 		{
+			if (highScores.Count < c_maxNumHighScores)
+			{
+				return true;
+			}
 			string lastHighScoreValueText = s_highScoreDataNode.LastChild.Attributes["value"].Value;
 			double lastHighScoreValue = double.Parse(lastHighScoreValueText);
 			return score > lastHighScoreValue;
@@ -202,20 +205,21 @@ namespace core
 		
 		public static bool LoadSaveData()
 		{
-			// Loads once per run. Later calls reuse the cached document and never re-read the
-			// file.
+			// Loads once per run. The document is cached only once the whole file has been read,
+			// so a failed load is tried again and later calls reuse it.
 			if (s_saveFileXml == null)
 			{
-				s_saveFileXml = new XmlDocument();
-	            s_saveFileXml.Load(c_saveFilePath);
+				XmlDocument saveFileXml = new XmlDocument();
+	            saveFileXml.Load(c_saveFilePath);
 				
 				s_saveDataNode =
-					s_saveFileXml.SelectSingleNode("//root/save");
+					saveFileXml.SelectSingleNode("//root/save");
 				
 				s_highScoreDataNode =
-					s_saveFileXml.SelectSingleNode("//root/highscore");
+					saveFileXml.SelectSingleNode("//root/highscore");
 				
 				LoadHighScores();
+				s_saveFileXml = saveFileXml;
 			}
 			return true;
 		}
