@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using core;
@@ -69,6 +70,29 @@ namespace tests
             Assert.Equal("ae_room.txt", room[1].roomName);
             Assert.ThrowsAny<System.ArgumentException>(() =>
                 RoomIO.ConvertTextToRoomInfo(new List<string> { "0,0,0_1,1,1_0,0,0,1_Lava" }, "x.txt"));
+        }
+
+        [Fact]
+        public void RoomFiles_KeepTheirFractions_WhereTheDecimalSeparatorIsAComma()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Directory.SetCurrentDirectory(Sandbox.NewCopy());
+                var water = new UnityEngine.GameObject("Water") { tag = "Water" };
+                water.transform.position = new UnityEngine.Vector3(19.5f, -1, 0);
+                water.transform.localScale = new UnityEngine.Vector3(40, 1.5f, 1);
+                RoomIO.OutputRoomToFile(new List<UnityEngine.GameObject> { water }, "comma", new[] { Difficulty.Easy1 }, "!40_1_1");
+
+                RoomMemberInfo member = RoomIO.GetRoomInfo("a_comma.txt").Single();
+                Assert.Equal(19.5f, member.position.x);
+                Assert.Equal(1.5f, member.scale.y);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

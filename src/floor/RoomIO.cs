@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using block;
@@ -101,24 +102,24 @@ namespace floor
 
 					var positionStrings = splitInfo[0].Split(c_InnerDelimiter);
 					Vector3 position = new Vector3(
-						float.Parse(positionStrings[0]),
-						float.Parse(positionStrings[1]),
-						float.Parse(positionStrings[2])
+						float.Parse(positionStrings[0], CultureInfo.InvariantCulture),
+						float.Parse(positionStrings[1], CultureInfo.InvariantCulture),
+						float.Parse(positionStrings[2], CultureInfo.InvariantCulture)
 					);
 
 					var scaleStrings = splitInfo[1].Split(c_InnerDelimiter);
 					Vector3 scale = new Vector3(
-						float.Parse(scaleStrings[0]),
-						float.Parse(scaleStrings[1]),
-						float.Parse(scaleStrings[2])
+						float.Parse(scaleStrings[0], CultureInfo.InvariantCulture),
+						float.Parse(scaleStrings[1], CultureInfo.InvariantCulture),
+						float.Parse(scaleStrings[2], CultureInfo.InvariantCulture)
 					);
 
 					var rotationStrings = splitInfo[2].Split(c_InnerDelimiter);
 					Quaternion rotation = new Quaternion(
-						float.Parse(rotationStrings[0]),
-						float.Parse(rotationStrings[1]),
-						float.Parse(rotationStrings[2]),
-						float.Parse(rotationStrings[3])
+						float.Parse(rotationStrings[0], CultureInfo.InvariantCulture),
+						float.Parse(rotationStrings[1], CultureInfo.InvariantCulture),
+						float.Parse(rotationStrings[2], CultureInfo.InvariantCulture),
+						float.Parse(rotationStrings[3], CultureInfo.InvariantCulture)
 					);
 
 					// The type comes from the object's tag, so tags must match BlockTypes names
@@ -183,9 +184,9 @@ namespace floor
 
 			while (File.Exists(filePath))
 			{
-				// An "x" is appended until the path is free, so no existing room is overwritten;
-				// the suffix follows ".txt".
-				filePath += "x";
+				// An "x" goes before the extension until the path is free, so no existing room is
+				// overwritten and the "*.txt" search still finds the new one.
+				filePath = filePath.Insert(filePath.Length - Path.GetExtension(filePath).Length, "x");
 			}
 
 			File.WriteAllLines(filePath, roomText.ToArray());
@@ -204,6 +205,7 @@ namespace floor
 				string type = gameObject.tag;
 
 				string positionString = string.Format(
+					CultureInfo.InvariantCulture,
 					"{1}{0}{2}{0}{3}",
 					c_InnerDelimiter,
 					position.x,
@@ -211,6 +213,7 @@ namespace floor
 					position.z);
 
 				string scaleString = string.Format(
+					CultureInfo.InvariantCulture,
 					"{1}{0}{2}{0}{3}",
 					c_InnerDelimiter,
 					scale.x,
@@ -218,6 +221,7 @@ namespace floor
 					scale.z);
 
 				string rotationString = string.Format(
+					CultureInfo.InvariantCulture,
 					"{1}{0}{2}{0}{3}{0}{4}",
                     c_InnerDelimiter,
 					rotation.x,
