@@ -62,6 +62,13 @@ namespace tests
             File.Move(room, Path.Combine(Path.GetDirectoryName(room), "e" + Path.GetFileName(room)));
             s = Play("call ui.MainMenuFunctions OnButtonPress_PlayGame Play; frames 700", copy: copy);
             Assert.Contains("e" + Path.GetFileName(room) + "@80", Line(s[1], "rooms"));
+
+            // A press held in the origin cell places one block; undoing a removal brings back the removed type.
+            s = Play("key 1; frames 1; mouse 215 315; button 0 down; frames 4; button 0 up; frames 2; "
+                + "key 3; frames 1; button 1 down; frames 1; button 1 up; frames 1; hold EDITOR undo; frames 1", "editor");
+            Assert.Equal("Normal (0.00, 0.00, 0.00) scale (1.00, 1.00, 1.00)", s[3].Split('\n').Single(l => l.StartsWith("block ")).Substring(6));
+            Assert.Null(Line(s[6], "block"));
+            Assert.Equal("Normal (0.00, 0.00, 0.00) scale (1.00, 1.00, 1.00)", Line(s[7], "block"));
         }
 
         [Fact]
@@ -83,6 +90,12 @@ namespace tests
             Assert.Equal("State 0 enabled", Line(s[19], "animator"));
             Assert.Equal("State 1 enabled", Line(s[20], "animator"));
             Assert.Contains(s.Skip(21).Take(13), x => Line(x, "animator") == "State 6 enabled");
+
+            // A new wait replaces a pending one, whose target state then never comes.
+            s = Play("frames 20; call core.AnimatorState PauseForVelocity null 5 false true 4; "
+                + "call core.AnimatorState PlayerWaitUntilLandedThenChangeState 2; frames 1; hold Jump; frames 2; release Jump; frames 10");
+            Assert.Equal("State 2 enabled", Line(s[2], "animator"));
+            Assert.Equal("State 1 enabled", Line(s[4], "animator"));
         }
     }
 }

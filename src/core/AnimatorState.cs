@@ -42,6 +42,11 @@ namespace core
 
         private void StartWaitForVelocity(float? targetX, float? targetY, bool shouldBeGreaterX, bool shouldBeGreaterY, int newState = -1)
         {
+            // A pending wait is replaced, so only the newest one can apply its state.
+            if (currentCoroutine != null)
+            {
+                StopCoroutine(currentCoroutine);
+            }
             this.currentCoroutine = WaitForVelocity(targetX, targetY, shouldBeGreaterX, shouldBeGreaterY, newState);
             StartCoroutine(currentCoroutine);
         }

@@ -18,10 +18,10 @@ namespace editor
 	public class Cursor : MonoBehaviour
 	{
 		/// <summary>
-		/// Vector3.zero means no region drag is in progress; a drag that starts exactly at the
-		/// origin cannot be told apart from none.
+		/// The press corner of the region being dragged; read only while _isDraggingField is set.
 		/// </summary>
 		private Vector3 _currentFieldCorner = Vector3.zero;
+		private bool _isDraggingField = false;
 		private Stack<UndoRedoItem> _undoStack = new Stack<UndoRedoItem>();
 		public bool shouldClampToGrid = false;
 		private GameObject _currentlyOverBlock = null;
@@ -303,9 +303,9 @@ namespace editor
 			if (_currentType != BlockTypes.ZipLinePoint)
 			{
 				const float zPos = 0f;
-				// Only the first coroutine of a press takes this branch; the corner is set before
+				// Only the first coroutine of a press takes this branch; the drag is marked before
 				// the first yield, so the coroutines started on later frames skip placement.
-				if (_currentFieldCorner == Vector3.zero)
+				if (!_isDraggingField)
 				{
 					// No new region starts on a block of the type already selected.
 					if (_currentlyOverBlock != null &&
@@ -316,6 +316,7 @@ namespace editor
 
 					_currentFieldCorner =
 						new Vector3(transform.position.x, transform.position.y, zPos);
+					_isDraggingField = true;
 
 					// Waits for release; the region then spans from the press corner to the cursor
 					// at release.
@@ -357,8 +358,8 @@ namespace editor
 						starSpawner.shouldSpawnStars = false;
 					}
 
-					// Clearing the corner lets the next press start a new region.
-					_currentFieldCorner = Vector3.zero;
+					// Ending the drag lets the next press start a new region.
+					_isDraggingField = false;
 					yield break;
 				}
 			}
@@ -411,9 +412,9 @@ namespace editor
 				yield break;
 			}
 			
-			// The removal records the prefab of the selected type, not that of the removed block,
-			// so undo recreates it as the selected type.
-			_undoStack.Push(new UndoRedoItem(false, _currentlyOverBlock, BlockPrefabs.Get(_currentType)));
+			// The removal records the prefab of the removed block's own type, so undo recreates a
+			// block of that type.
+			_undoStack.Push(new UndoRedoItem(false, _currentlyOverBlock, BlockPrefabs.Get(_currentlyOverBlock.tag)));
 			Destroy(_currentlyOverBlock);
 			_currentlyOverBlock = null;
 		}
