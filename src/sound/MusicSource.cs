@@ -34,6 +34,14 @@ namespace sound
             AudioEventObserver.AddListener(this);
         }
 
+        /// <summary>
+        /// A destroyed source leaves the static listener list, so later events don't reach it.
+        /// </summary>
+        public void OnDestroy()
+        {
+            AudioEventObserver.RemoveListener(this);
+        }
+
         public void OnAudioEventReceived(AudioEventArgs args)
         {
             // Death events only bend the pitch; the track keeps playing.

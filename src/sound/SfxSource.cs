@@ -27,6 +27,14 @@ namespace sound
             AudioEventObserver.AddListener(this);
         }
 
+        /// <summary>
+        /// A destroyed source leaves the static listener list, so later events don't reach it.
+        /// </summary>
+        public void OnDestroy()
+        {
+            AudioEventObserver.RemoveListener(this);
+        }
+
         public void OnAudioEventReceived(AudioEventArgs args)
         {
             // Filters by enum name, so only values whose name contains SFX or Jingle play here.
