@@ -176,6 +176,7 @@ namespace core
             }
 
             s_InputDelay = c_InputDelayIni;
+            s_currentInputDelayIni = c_InputDelayIni;
             s_currentDifficulty = Difficulty.Normal1;
         }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using core;
 using extensions;
 using floor;
@@ -10,10 +11,12 @@ namespace ui
     public class GameOverMenuFunctions : MonoBehaviour
     {
         private bool isFading = false;
+        private IEnumerator floorFadeOut;
 
         public void Start()
         {
-            StartCoroutine(FloorEndCoroutines.FadeOut());
+            floorFadeOut = FloorEndCoroutines.FadeOut();
+            StartCoroutine(floorFadeOut);
         }
 
         /// <summary>
@@ -27,7 +30,7 @@ namespace ui
                 ButtonFunctions.OnButtonPress_ToMenu();
 
                 StartCoroutine(ButtonFunctions.FadeOutAndDestroyCanvas(GetComponentInChildren<CanvasGroup>(), caller));
-                StopCoroutine(FloorEndCoroutines.FadeOut());
+                StopCoroutine(floorFadeOut);
                 StartCoroutine(FloorEndCoroutines.FadeIn());
 
                 isFading = true;

@@ -67,9 +67,12 @@ namespace ui
 
         public void OnButtonPress_HighScores(GameObject caller)
         {
-            Instantiate(UiPrefabs.Get(UiPrefabTypes.HighScore));
-            StartCoroutine(ButtonFunctions.FadeOutAndDestroyCanvas(GetComponentInChildren<CanvasGroup>(), caller));
-            isFading = true;
+            if (!isFading)
+            {
+                Instantiate(UiPrefabs.Get(UiPrefabTypes.HighScore));
+                StartCoroutine(ButtonFunctions.FadeOutAndDestroyCanvas(GetComponentInChildren<CanvasGroup>(), caller));
+                isFading = true;
+            }
         }
     }
 }
