@@ -5,7 +5,7 @@ using static tests.Sandbox;
 
 namespace tests
 {
-    /// <summary>Jobs 6 to 9, each in rooms made for the run: one 200 wide, so one room a floor with its star.</summary>
+    /// <summary>Blocks, death, floor end and the end generator, each in rooms made for the run: one 200 wide, so one room a floor with its star.</summary>
     public class BlockAndFloorJobTests
     {
         const string c_floor = "!200_Low_Low; 100,-1.5,0_200,2,1_0,0,0,1_Normal; ";

@@ -6,7 +6,7 @@ using static tests.Sandbox;
 
 namespace tests
 {
-    /// <summary>Jobs 14 and 15: the room editor, and AnimatorState's animation events.</summary>
+    /// <summary>The room editor, and AnimatorState's animation events.</summary>
     public class EditorAndAnimationJobTests
     {
         // The editor camera starts at x 10: a world cell (x, y) is under the mouse at (20x + 210, 20y + 310).

@@ -6,7 +6,7 @@ using static tests.Sandbox;
 
 namespace tests
 {
-    /// <summary>Jobs 10 to 13: game over and high scores, the score table, the tutorial, audio.</summary>
+    /// <summary>Game over and high scores, the score table, the tutorial, audio.</summary>
     public class MenuAndAudioJobTests
     {
         const string c_play = "call ui.MainMenuFunctions OnButtonPress_PlayGame Play; ";
