@@ -126,12 +126,12 @@ namespace editor
 						{
 							// Undoing a removal recreates the block from its prefab and position
 							// only, so any scale set on the removed block is not restored.
-							GameObject uglyThing = Instantiate(item.gameObjectPrefab, item.gameObjectPosition, Quaternion.identity) as GameObject;
-							uglyThing.transform.parent = _blockContainer.transform;
+							GameObject recreatedBlock = Instantiate(item.gameObjectPrefab, item.gameObjectPosition, Quaternion.identity) as GameObject;
+							recreatedBlock.transform.parent = _blockContainer.transform;
 
 							// The recreation is pushed as a create, so pressing undo again removes
 							// it.
-							_undoStack.Push(new UndoRedoItem(true, uglyThing, BlockPrefabs.Get(uglyThing.tag)));
+							_undoStack.Push(new UndoRedoItem(true, recreatedBlock, BlockPrefabs.Get(recreatedBlock.tag)));
 						}
 
 						_didJustUndo = true;
