@@ -55,7 +55,7 @@ namespace tests
             Assert.Equal(VelocityY(s[3]), VelocityY(s[4]));
             Assert.InRange(-VelocityY(s[5]) / VelocityY(s[4]), 0.9, 1.1);
 
-            // A star pays PlayerFloorScore.C_ScorePerStar with its popup, and comes back after 5 s.
+            // A star pays PlayerFloorScore.ScorePerStar with its popup, and comes back after 5 s.
             s = PlayIn("20,0,0_1,1,1_0,0,0,1_StarSpawner", "frames 580; frames 20; frames 40; frames 220; frames 40");
             Assert.Equal("(100.00, 0.00, 0.00)", Line(s[2], "stars"));
             Assert.InRange(int.Parse(Line(s[3], "text ScoreFloor:")) - int.Parse(Line(s[2], "text ScoreFloor:")), 1500, 1700);

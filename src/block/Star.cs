@@ -19,7 +19,7 @@ namespace block
             Vector3 worldPos = new Vector3(transform.position.x, transform.position.y + 2, transform.position.z);
 
             GameObject scoreGuiObject = Instantiate(s_scoreStarGuiPrefab, camera.WorldToViewportPoint(worldPos), Quaternion.identity) as GameObject;
-            scoreGuiObject.guiText.text = ("+" + player.PlayerFloorScore.C_ScorePerStar);
+            scoreGuiObject.guiText.text = ("+" + player.PlayerFloorScore.ScorePerStar);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace player
         public double floorScore;
         int _numStarsCollected;
 
-        public static int C_ScorePerStar
+        public static int ScorePerStar
         {
             // Star worth grows with the input delay, e.g. a 0.5s delay gives 1500 * 2 = 3000.
             get { return (int) (c_ScorePerStar * GetStarScoreMultiplierForDelay()); }
@@ -60,7 +60,7 @@ namespace player
             // Distance counts only past the end of the default rooms, so the score never goes
             // below the stars' worth.
             floorScore = Math.Max(0, deltaPosition) * GetScorePerPosition()
-                + _numStarsCollected * C_ScorePerStar;
+                + _numStarsCollected * ScorePerStar;
         }
 
         public void OnDestroy()
