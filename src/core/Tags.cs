@@ -14,7 +14,7 @@ namespace core
         public const string BlockMagnetic = "MagneticFieldRegion";
         public const string BlockFans = "FansRegion";
         public const string BlockZipLinePoint = "ZipLinePoint";
-        public const string BlockZipLineContainter = "ZipLineContainer";
+        public const string BlockZipLineContainer = "ZipLineContainer";
         public const string BlockZipLinePiece = "ZipLinePiece";
         public const string Star = "Star";
         public const string Room = "Room";
