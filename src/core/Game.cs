@@ -196,7 +196,7 @@ namespace core
         {
             s_currentState = GameState.Tutorial;
             // The tutorial room sits 40 units to the right of the rightmost default room.
-            Vector3 position = new Vector3(FloorGenerator.s_rightmostDefaultRoomPosition + 40, 0, 0);
+            Vector3 position = new Vector3(FloorGenerator.s_rightmostDefaultRoomPosition + FloorGenerator.c_defaultRoomWidth, 0, 0);
             FloorGenerator.SpawnTutorialRoom(position);
             AudioEventObserver.RaiseEvent(AudioEventType.PlayTutorialSong);
         }

@@ -59,7 +59,7 @@ namespace floor
             s_rightmostDefaultRoomPosition = 0;
             
             // Default rooms at x = -40, 0 and 40 cover from -40 to 80 around the spawn point.
-            SpawnDefaultRoom(new Vector3(-40, 0, 0));
+            SpawnDefaultRoom(new Vector3(-c_defaultRoomWidth, 0, 0));
             SpawnDefaultRoom(Vector3.zero);
             SpawnDefaultRoom(new Vector3(c_defaultRoomWidth, 0, 0));
             

@@ -32,16 +32,16 @@ namespace player
         static float GetStarScoreMultiplierForDelay()
         {
             // A 0.1s delay gives a multiplier of 1; shorter delays give less than 1.
-            float value = Game.s_InputDelay - .1f;
+            float value = Game.s_InputDelay - Game.c_InputDelayIni;
             value *= 2.5f; // where the number 2.5 is subjective and confirmed in playtesting
             return 1 + value;
         }
 
         static float GetScorePerPosition()
         {
-            // Below difficulty 101 it pays 0.8, from 105 up it pays 1.2, and 1 in between.
-            float multiplier = (int) Game.CurrentDifficulty < 101 ? 0.8f :
-                ((int) Game.CurrentDifficulty >= 105 ? 1.2f : 1);
+            // Below Normal1 it pays 0.8, from Hard1 up it pays 1.2, and 1 in between.
+            float multiplier = Game.CurrentDifficulty < Difficulty.Normal1 ? 0.8f :
+                (Game.CurrentDifficulty >= Difficulty.Hard1 ? 1.2f : 1);
 
             return multiplier * c_BaseScorePerPosition;
         }

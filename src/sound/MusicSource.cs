@@ -131,7 +131,7 @@ namespace sound
             inactiveAudioSource.clip = AudioLoader.Get(audioFile);
             // Starts the new clip at the old clip's position so the two stay in step.
             inactiveAudioSource.time = activeAudioSource.time;
-            inactiveAudioSource.volume = 0;
+            inactiveAudioSource.volume = minVolume;
             inactiveAudioSource.Play();
             inactiveAudioSource.loop = true;
             inactiveAudioSource.pitch = 1;
