@@ -11,7 +11,7 @@ namespace extensions
         /// </summary>
         public static Difficulty Incremented(this Difficulty difficulty)
         {
-            if ((int)difficulty < (int)Difficulty.Hard3)
+            if (difficulty < Difficulty.Hard3)
             {
                 if (difficulty == Difficulty.Easy3 || difficulty == Difficulty.Normal3)
                 {
@@ -28,7 +28,7 @@ namespace extensions
         /// </summary>
         public static Difficulty Decremented(this Difficulty difficulty)
         {
-            if ((int)difficulty > (int)Difficulty.Easy1)
+            if (difficulty > Difficulty.Easy1)
 			{
                 if (difficulty == Difficulty.Normal1 || difficulty == Difficulty.Hard1)
                 {

@@ -12,7 +12,7 @@ namespace ui
         public InputField inputField;
         public void OnGUI()
         {
-            inputField.text = inputField.text.ToString().ToUpperInvariant();
+            inputField.text = inputField.text.ToUpperInvariant();
         }
     }
 }
