@@ -81,7 +81,6 @@ namespace floor
         
         static void GetRoomInfosForDifficulty(Difficulty difficulty)
         {
-            s_roomInfosForCurrentDifficulty = new List<List<RoomMemberInfo> >();
             s_roomInfosForCurrentDifficulty = RoomIO.GetRoomInfosForDifficulty(difficulty);
         }
         
@@ -286,7 +285,7 @@ namespace floor
         
         public static GameObject SpawnLeftRoom(RoomTransitionHeight leftRoomExitHeight)
         {
-            List<RoomMemberInfo> roomInfo = new List<RoomMemberInfo>();
+            List<RoomMemberInfo> roomInfo;
             
             // Draws up to 100 random rooms whose exit matches the given height. If none match, the
             // last room drawn is used anyway.
@@ -304,7 +303,7 @@ namespace floor
         
         public static GameObject SpawnRightRoom(RoomTransitionHeight rightRoomEntranceHeight)
         {
-            List<RoomMemberInfo> roomInfo = new List<RoomMemberInfo>();
+            List<RoomMemberInfo> roomInfo;
             
             int retries = 100;
             do

@@ -163,9 +163,7 @@ namespace floor
 
 		private static List<string> GetRoomTextFromPath(string roomPath)
 		{
-			string[] roomFileStrings = File.ReadAllLines(roomPath);
-
-			return new List<string>(roomFileStrings);
+			return new List<string>(File.ReadAllLines(roomPath));
 		}
 
 		private static bool SaveRoomTextToFile(

@@ -46,18 +46,14 @@ namespace ui
         private string FormatFloorScore(double score)
         {
             // The cast drops any fraction and pads to six digits, so 42.9 shows as 000042.
-            string formattedScore = ((int)score).ToString("000000");
-
-            return formattedScore;
+            return ((int)score).ToString("000000");
         }
 
         // Appends some 0's in front of the overall score
         private string FormatOverallScore(double score)
         {
             // Eight digits wide, so 1234 shows as 00001234.
-            string formattedScore = ((int)score).ToString("00000000");
-
-            return formattedScore;
+            return ((int)score).ToString("00000000");
         }
 
     }
