@@ -81,6 +81,7 @@ namespace floor
         
         static void GetRoomInfosForDifficulty(Difficulty difficulty)
         {
+            s_roomInfosForCurrentDifficulty = new List<List<RoomMemberInfo> >();
             s_roomInfosForCurrentDifficulty = RoomIO.GetRoomInfosForDifficulty(difficulty);
         }
         
